@@ -82,6 +82,15 @@ namespace Tests
             PressH();
             Assert.Equal("当前生命值已满!" + Environment.NewLine, Log);
 
+            // A heal from just below the limit stops at it, so H is refused there too.
+            StandInGame.Hit(player, 3);
+            PressH();
+            Wait(2);
+            Assert.Equal(100, player.Health);
+            _log.GetStringBuilder().Clear();
+            PressH();
+            Assert.Equal("当前生命值已满!" + Environment.NewLine, Log);
+
             StandInGame.Hit(player, 100);
             _log.GetStringBuilder().Clear();
             PressH();

@@ -100,9 +100,8 @@ namespace BattleBandage
                 NowCount++;
                 _nowTime = _gameTime;
 
-                // Health is not capped here; a heal started just below HealthLimit can end above
-                // it.
-                PlayerAgent.Health += CureDose;
+                // Capped at HealthLimit, so a heal started just below it ends at the limit.
+                PlayerAgent.Health = System.Math.Min(PlayerAgent.Health + CureDose, PlayerAgent.HealthLimit);
             }
 
             // 持续xx s后结束

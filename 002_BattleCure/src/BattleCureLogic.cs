@@ -84,7 +84,7 @@ namespace BattleCure
             {
                 NowCount++;
                 _nowTime = _gameTime;
-                PlayerAgent.Health += CureDose;
+                PlayerAgent.Health = System.Math.Min(PlayerAgent.Health + CureDose, PlayerAgent.HealthLimit);
             }
             // NowCount counts heals, so the bandage ends after DurationTime heals, not
             // DurationTime seconds.
