@@ -29,8 +29,6 @@ namespace BattleBandage
 
         public void StartBattle(IMission m)
         {
-            Mission mission = (Mission)m;
-
             // Missions without a scene get no bandage logic.
             if (Mission.Current.Scene != null)
             {

@@ -23,7 +23,6 @@ namespace BattleCure
 
         public void StartBattle(IMission m)
         {
-            Mission miss = (Mission)m;
             // Missions without a scene get no healing logic, so the key does nothing there.
             if (Mission.Current.Scene != null)
             {
